@@ -166,9 +166,8 @@ public class PlayerControllerBase : MonoBehaviour
             timerControl = Time.time - startTime;
 
             mins = ((int)timerControl / 60).ToString("00");
-            // The "00" format rounds rather than truncates, so 15.6 seconds shows as "16".
-            segs = (timerControl % 60).ToString("00");
-            milis = ((timerControl * 100) % 100).ToString("00");
+            segs = ((int)(timerControl % 60)).ToString("00");
+            milis = ((int)(timerControl * 100) % 100).ToString("00");
 
             timerText.text = string.Format("{00}:{01}:{02}", mins, segs, milis);
 

@@ -43,4 +43,16 @@ public class PlayerControllerBaseTests : Scene
         Program.ShareDialogChild(9).GetComponent<Button>().onClick.Invoke();
         Assert.Equal(1, SceneManager.loadedSceneIndex);
     }
+
+    [Fact]
+    public void TheTimerShowsWholeSecondsAndHundredths()
+    {
+        Lay();
+        for (int frame = 0; frame < 779; frame++)
+        {
+            Host.RunFrame();
+            Assert.Matches(@"^\d\d:\d\d:\d\d$", player.timerText.text);
+        }
+        Assert.StartsWith("00:15:", player.timerText.text);
+    }
 }
