@@ -35,34 +35,43 @@ public abstract class Scene
         return Program.Make(name, parent, tag);
     }
 
-    /// <summary>Sets a script's fields by name, private ones too, as the inspector does.</summary>
+    private static FieldInfo Field(object target, string name)
+    {
+        return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+    }
+
+    protected static object Read(object target, string name)
+    {
+        return Field(target, name).GetValue(target);
+    }
+
+    /// <summary>Sets a script's fields by name, private ones too, as the inspector does; it has no others.</summary>
     protected static T Inspect<T>(T target, params object[] namesAndValues)
     {
         for (int i = 0; i < namesAndValues.Length; i += 2)
         {
-            target.GetType().GetField((string)namesAndValues[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .SetValue(target, namesAndValues[i + 1]);
+            Field(target, (string)namesAndValues[i])?.SetValue(target, namesAndValues[i + 1]);
         }
         return target;
     }
 
-    /// <summary>"Player" at rest height 0.5 with a body and the controller T, each Text field given one.</summary>
-    protected static T Player<T>(params object[] namesAndValues) where T : MonoBehaviour, new()
+    /// <summary>"Player" at rest height 0.5 with a body and the controller, each Text field given one.</summary>
+    protected static MonoBehaviour Player(System.Type controllerType, params object[] namesAndValues)
     {
         GameObject player = Make("Player");
         player.transform.position = new Vector3(0, 0.5f, 0);
         player.AddComponent<Rigidbody>();
-        T controller = player.AddComponent<T>();
-        foreach (FieldInfo field in typeof(T).GetFields().Where(f => f.FieldType == typeof(Text)))
+        Component controller = player.AddComponent(controllerType);
+        foreach (FieldInfo field in controllerType.GetFields().Where(f => f.FieldType == typeof(Text)))
         {
             field.SetValue(controller, Make(field.Name).AddComponent<Text>());
         }
-        return Inspect(controller, namesAndValues);
+        return (MonoBehaviour)Inspect(controller, namesAndValues);
     }
 
-    protected static string TextOf<T>(T controller, string field)
+    protected static T Player<T>(params object[] namesAndValues) where T : MonoBehaviour
     {
-        return ((Text)typeof(T).GetField(field).GetValue(controller)).text;
+        return (T)Player(typeof(T), namesAndValues);
     }
 
     protected static void Touch(MonoBehaviour player, GameObject other)
