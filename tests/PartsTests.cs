@@ -150,7 +150,7 @@ public class PartsTests : Scene
         preferences.setJumpSound(soundOn);
         preferences.setPickupSound(soundOn);
         GameObject[] pickUps = Program.LayLevel(13, false);
-        MonoBehaviour player = Player(controller, "yPossitionToJump", 0.5f, "pickUpElements", 13);
+        MonoBehaviour player = Player(controller, "speedOnPC", 10f, "jumpPotencialOnPC", 30, "yPossitionToJump", 0.5f, "pickUpElements", 13);
         Host.RunFrame();
         Input.keys.Add("space");
         Host.RunSeconds(0.1f);
