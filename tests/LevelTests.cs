@@ -242,10 +242,12 @@ public class OtherControllerTests : Scene
         Input.keys.Add("space");
         Host.RunSeconds(0.1f);
         Assert.True(player.GetComponent<Rigidbody>().velocity.y > 0);
-        foreach (GameObject pickUp in pickUps)
+        foreach (GameObject pickUp in pickUps.Skip(1))
         {
             Touch(player, pickUp);
         }
+        Assert.Equal("", player.winText.text);
+        Touch(player, pickUps[0]);
         Assert.Equal("Items Left: 0", player.scoreText.text);
         Assert.Equal("LEVEL COMPLETED!!!", player.winText.text);
         Assert.Equal(3, PlayerPrefs.GetInt("LEVEL", 1));
