@@ -99,8 +99,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
-
         public void Rotate(Vector3 eulers) { eulerAngles = eulerAngles + eulers; }
 
         public Transform GetChild(int index) { return children[index]; }

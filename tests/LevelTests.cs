@@ -56,6 +56,26 @@ public class PlayerControllerBaseTests : Scene
         Assert.StartsWith("00:15:", player.timerText.text);
     }
 
+    [Fact]
+    public void ASecondShareWaitsForFocusAndTheEditorSkipsAndroid()
+    {
+        Lay();
+        Touch(player, pickUps[0]);
+        Touch(player, pickUps[1]);
+        Host.RunSeconds(3);
+        Button share = Program.ShareDialogChild(8).GetComponent<Button>();
+        share.onClick.Invoke();
+        share.onClick.Invoke();
+        Assert.Single(AndroidJavaObject.calls, c => c.Item2 == "startActivity");
+        player.gameObject.SendMessage("OnApplicationFocus", true);
+        Host.RunFrame();
+        share.onClick.Invoke();
+        Host.RunFrame();
+        Application.isEditor = true;
+        share.onClick.Invoke();
+        Assert.Equal(2, AndroidJavaObject.calls.Count(c => c.Item2 == "startActivity"));
+    }
+
     [Theory]
     [InlineData(5, new[] { 1, 1, 1 })]
     [InlineData(25, new[] { 1, 0, 0 })]
