@@ -17,7 +17,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Host.ActiveObjects().SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+            return Host.ActiveComponents().OfType<T>().FirstOrDefault();
         }
     }
 
@@ -189,6 +189,11 @@ namespace UnityEngine
             return objects.Where(o => o.activeInHierarchy).ToList();
         }
 
+        internal static List<Component> ActiveComponents()
+        {
+            return ActiveObjects().SelectMany(o => o.components).ToList();
+        }
+
         internal static void Call(object target, string methodName, object[] args)
         {
             MethodInfo method = target.GetType().GetMethod(methodName,
@@ -219,8 +224,7 @@ namespace UnityEngine
         /// </summary>
         public static void RunFrame()
         {
-            List<MonoBehaviour> behaviours = Behaviours();
-            foreach (MonoBehaviour b in behaviours.Where(b => !b.awoken))
+            foreach (MonoBehaviour b in Behaviours().Where(b => !b.awoken))
             {
                 b.awoken = true;
                 Call(b, "Awake", new object[0]);
@@ -232,7 +236,7 @@ namespace UnityEngine
             }
             Time.time += Time.deltaTime;
             Message("FixedUpdate");
-            foreach (Rigidbody body in ActiveObjects().SelectMany(o => o.components).OfType<Rigidbody>())
+            foreach (Rigidbody body in ActiveComponents().OfType<Rigidbody>())
             {
                 if (!body.isKinematic)
                 {
@@ -269,7 +273,7 @@ namespace UnityEngine
 
         private static List<MonoBehaviour> Behaviours()
         {
-            return ActiveObjects().SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
+            return ActiveComponents().OfType<MonoBehaviour>().ToList();
         }
 
         private static void Message(string methodName)

@@ -79,9 +79,7 @@ public class SceneChangeTests : Scene
     [InlineData(DeviceType.Handheld)]
     public void TheProgressLoaderOptionLoadsThroughProgressSceneLoader(DeviceType device)
     {
-        ProgressSceneLoader progress = Inspect(Make("Loader").AddComponent<ProgressSceneLoader>(),
-            "loadingView", Make("Loading View"), "progressText", Make("Progress").AddComponent<Text>());
-        progress.loadingView.SetActive(false);
+        ProgressSceneLoader progress = Loader();
         Lay(false, 0, false, 0);
         SystemInfo.deviceType = device;
         loader.LoadSceneByIndex(2, false, true);
@@ -101,8 +99,7 @@ public class AdsTests : Scene
     [InlineData(false, true)]
     public void TheInterstitialShowsWhenLoadedAndTheSceneLoadsWhenItCloses(bool loaded, bool progressLoader)
     {
-        Inspect(Make("Loader").AddComponent<ProgressSceneLoader>(), "loadingView", Make("Loading View"), "progressText", Make("Progress").AddComponent<Text>())
-            .loadingView.SetActive(false);
+        Loader();
         AdsManager.getReadyToLoadScene();
         AdsManager.requestInterstitial();
         if (loaded)

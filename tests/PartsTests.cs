@@ -23,14 +23,14 @@ public class PartsTests : Scene
     public void TheCylinderSpinsAndSlidesAndTurnsBackAtAWall()
     {
         GameObject cylinder = Make("Cylinder");
-        cylinder.AddComponent<CylinderMovement>();
+        CylinderMovement movement = cylinder.AddComponent<CylinderMovement>();
         Host.RunSeconds(1);
         Assert.Equal(1, cylinder.transform.position.z, 3);
         Assert.Equal(-70, cylinder.transform.eulerAngles.y, 3);
-        cylinder.SendMessage("OnCollisionEnter", new Collision { gameObject = Make("Ground", null, "Ground") });
+        Collide(movement, "OnCollisionEnter", "Ground");
         Host.RunSeconds(1);
         Assert.Equal(2, cylinder.transform.position.z, 3);
-        cylinder.SendMessage("OnCollisionEnter", new Collision { gameObject = Make("Wall", null, "Wall") });
+        Collide(movement, "OnCollisionEnter", "Wall");
         Host.RunSeconds(0.5f);
         Assert.Equal(1.5, cylinder.transform.position.z, 3);
         Assert.Equal(-105, cylinder.transform.eulerAngles.y, 3);
@@ -70,10 +70,10 @@ public class PartsTests : Scene
     public void EachPreferenceHasItsDefaultAndReadsBackWhatIsSaved()
     {
         GamePreferences preferences = Make("Preferences").AddComponent<GamePreferences>();
-        Assert.Equal(new object[] { 1, true, 0.15f, true, 0.5f, true, 0.5f, 1, 1, 0, false },
-            new object[] { preferences.getLevel(), preferences.getGameMusic(), preferences.getGameMusicVol(), preferences.getJumpSound(),
-                preferences.getJumpSoundVol(), preferences.getPickupSound(), preferences.getPickupSoundVol(), preferences.getCookiesDialog(),
-                preferences.getRateDialog(), preferences.getSesionNumber(), preferences.getStar("2_1") });
+        System.Func<object[]> saved = () => new object[] { preferences.getLevel(), preferences.getGameMusic(), preferences.getGameMusicVol(),
+            preferences.getJumpSound(), preferences.getJumpSoundVol(), preferences.getPickupSound(), preferences.getPickupSoundVol(),
+            preferences.getCookiesDialog(), preferences.getRateDialog(), preferences.getSesionNumber(), preferences.getStar("2_1") };
+        Assert.Equal(new object[] { 1, true, 0.15f, true, 0.5f, true, 0.5f, 1, 1, 0, false }, saved());
         preferences.setLevel(4);
         preferences.setGameMusic(false);
         preferences.setGameMusicVol(0.3f);
@@ -85,10 +85,7 @@ public class PartsTests : Scene
         preferences.setRateDialog(0);
         preferences.setSesionNumber(7);
         preferences.setStar("2_1", true);
-        Assert.Equal(new object[] { 4, false, 0.3f, false, 0.2f, false, 0.1f, 0, 0, 7, true },
-            new object[] { preferences.getLevel(), preferences.getGameMusic(), preferences.getGameMusicVol(), preferences.getJumpSound(),
-                preferences.getJumpSoundVol(), preferences.getPickupSound(), preferences.getPickupSoundVol(), preferences.getCookiesDialog(),
-                preferences.getRateDialog(), preferences.getSesionNumber(), preferences.getStar("2_1") });
+        Assert.Equal(new object[] { 4, false, 0.3f, false, 0.2f, false, 0.1f, 0, 0, 7, true }, saved());
         preferences.setStar("2_1", false);
         preferences.setGameMusic(true);
         Assert.False(preferences.getStar("2_1"));
@@ -109,13 +106,9 @@ public class PartsTests : Scene
     [Fact]
     public void TheLoadingScreenShowsTheProgressAndLoadsTheScene()
     {
-        GameObject view = Make("Loading View");
-        view.SetActive(false);
-        ProgressSceneLoader loader = Make("Loader").AddComponent<ProgressSceneLoader>();
-        loader.loadingView = view;
-        loader.progressText = Make("Progress").AddComponent<Text>();
+        ProgressSceneLoader loader = Loader();
         loader.LoadScene(4);
-        Assert.True(view.activeSelf);
+        Assert.True(loader.loadingView.activeSelf);
         Assert.Equal("0%", loader.progressText.text);
         Host.RunFrame();
         Assert.Equal("25%", loader.progressText.text);

@@ -79,9 +79,19 @@ public abstract class Scene
         player.gameObject.SendMessage("OnTriggerEnter", other.GetComponent<Collider>() ?? other.AddComponent<Collider>());
     }
 
-    protected static void Collide(MonoBehaviour player, string message, string tag)
+    protected static void Collide(MonoBehaviour script, string message, string tag)
     {
-        player.gameObject.SendMessage(message, new Collision { gameObject = Make(tag, null, tag) });
+        script.gameObject.SendMessage(message, new Collision { gameObject = Make(tag, null, tag) });
+    }
+
+    /// <summary>A ProgressSceneLoader whose loading view is hidden until it loads.</summary>
+    protected static ProgressSceneLoader Loader()
+    {
+        ProgressSceneLoader loader = Make("Loader").AddComponent<ProgressSceneLoader>();
+        loader.loadingView = Make("Loading View");
+        loader.loadingView.SetActive(false);
+        loader.progressText = Make("Progress").AddComponent<Text>();
+        return loader;
     }
 
     protected static int Sounds(string clip)
