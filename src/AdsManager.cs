@@ -36,8 +36,11 @@ public class AdsManager : MonoBehaviour {
 
 	public static void requestBanner () {
 		// The flag turns true only from the banner's loaded event, so calls made before the first
-		// load finishes build another BannerView.
+		// load finishes destroy the BannerView before and build another.
 		if (!bannerLoaded) {
+			if (bannerView != null) {
+				bannerView.Destroy ();
+			}
 			bannerView = new BannerView (Config.admobBannerAdUnitId, GoogleMobileAds.Api.AdSize.SmartBanner, AdPosition.Bottom);
 
 			// Register for ad events.

@@ -70,7 +70,7 @@ public class LoadSceneOnClick : MonoBehaviour
 
 
         //ANDROID/IOS BUILD
-        else if (isTransitionToShowAd == true)
+        else if (isTransitionToShowAd == true && BackendConfig.instance != null)
         {
             //SHOW APP RATER
             Config.listShowRateDialog++;

@@ -75,9 +75,6 @@ public class PlayerController22 : MonoBehaviour {
         soundEffects = GameObject.Find("SoundEffectsAudioSource").GetComponent<SoundEffects>();
         rb = GetComponent<Rigidbody> ();
         count = 0;
-        // Runs before the first pickup. If pickUpElements is zero or less, this already counts as
-        // a win during Start.
-        SetScoreText ();
         winText.text = string.Empty;
         debugText.text = "Debug: ";
         win = false;
@@ -85,6 +82,9 @@ public class PlayerController22 : MonoBehaviour {
         jump = false;
         gamePrefScript = gameObject.AddComponent<GamePreferences>();
         loadSceneOnClick = gameObject.AddComponent<LoadSceneOnClick>();
+        // Runs before the first pickup. If pickUpElements is zero or less, this already counts as
+        // a win during Start.
+        SetScoreText ();
         teletransporter = GameObject.Find("Cube Pickup Teletransporter");
        
         if (teletransporter != null)
@@ -437,6 +437,7 @@ public class PlayerController22 : MonoBehaviour {
             AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
             AndroidJavaObject chooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Share your high score");
+            isFocus = false;
             currentActivity.Call("startActivity", chooser);
         }
 

@@ -103,7 +103,6 @@ public class PlayerControllerBase : MonoBehaviour
         rb = GetComponent<Rigidbody>();
         count = 0;
 
-        SetScoreText();
         winText.text = string.Empty;
         debugText.text = "Debug: ";
 
@@ -115,6 +114,7 @@ public class PlayerControllerBase : MonoBehaviour
         // scene, so this object owns fresh instances.
         gamePrefScript = gameObject.AddComponent<GamePreferences>();
 		loadSceneOnClick = gameObject.AddComponent<LoadSceneOnClick>();
+        SetScoreText();
 
         playJumpSound = gamePrefScript.getJumpSound();
 
@@ -510,6 +510,7 @@ public class PlayerControllerBase : MonoBehaviour
             AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 
             AndroidJavaObject chooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Share your high score");
+            isFocus = false;
             currentActivity.Call("startActivity", chooser);
         }
 

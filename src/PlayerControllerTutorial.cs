@@ -66,7 +66,6 @@ public class PlayerControllerTutorial : MonoBehaviour
         rb.isKinematic = true;
         count = 0;
 
-        SetScoreText();
         wintText.text = string.Empty;
         debugText.text = "Debug: ";
 
@@ -76,6 +75,7 @@ public class PlayerControllerTutorial : MonoBehaviour
 
         gamePrefScript = gameObject.AddComponent<GamePreferences>();
         loadSceneOnClick = gameObject.AddComponent<LoadSceneOnClick>();
+        SetScoreText();
 
         AnalyticsResult analyticsResult = Analytics.CustomEvent("Level1");
     }

@@ -79,6 +79,9 @@ namespace GoogleMobileAds.Api
         {
             this.position = position;
         }
+
+        /// <summary>Releases the banner's native view; the stand-in has none.</summary>
+        public void Destroy() { }
     }
 
     public class InterstitialAd : Ad

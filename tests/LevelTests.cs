@@ -9,11 +9,11 @@ public class PlayerControllerBaseTests : Scene
     private GameObject[] pickUps;
     private PlayerControllerBase player;
 
-    private void Lay(bool showShareDialog = true)
+    private void Lay(bool showShareDialog = true, int pickUpElements = 2)
     {
         pickUps = Program.LayLevel(2, showShareDialog);
         player = Player<PlayerControllerBase>("speedOnPC", 10f, "speedOnMobile", 10f, "jumpPotencialOnPC", 30, "jumpPotencialOnMobile", 30,
-            "nextLevel", 3, "pickUpElements", 2, "twoStarSec", 10, "oneStarSec", 20);
+            "nextLevel", 3, "pickUpElements", pickUpElements, "twoStarSec", 10, "oneStarSec", 20);
         Host.RunFrame();
     }
 
@@ -64,16 +64,27 @@ public class PlayerControllerBaseTests : Scene
         Touch(player, pickUps[1]);
         Host.RunSeconds(3);
         Button share = Program.ShareDialogChild(8).GetComponent<Button>();
+        player.gameObject.SendMessage("OnApplicationFocus", true);
         share.onClick.Invoke();
+        Host.RunFrame();
         share.onClick.Invoke();
         Assert.Single(AndroidJavaObject.calls, c => c.Item2 == "startActivity");
         player.gameObject.SendMessage("OnApplicationFocus", true);
         Host.RunFrame();
         share.onClick.Invoke();
+        player.gameObject.SendMessage("OnApplicationFocus", true);
         Host.RunFrame();
         Application.isEditor = true;
         share.onClick.Invoke();
         Assert.Equal(2, AndroidJavaObject.calls.Count(c => c.Item2 == "startActivity"));
+    }
+
+    [Fact]
+    public void ALevelWithNoPickUpsIsWonAtStart()
+    {
+        Lay(true, 0);
+        Assert.Equal("LEVEL COMPLETED!!!", player.winText.text);
+        Assert.Equal(3, PlayerPrefs.GetInt("LEVEL", 1));
     }
 
     [Theory]

@@ -66,9 +66,12 @@ public class SceneChangeTests : Scene
         Assert.Equal(new[] { "load", "load" }, Enumerable.Range(2, 2).Select(Transition));
     }
 
-    [Fact]
-    public void DesktopWithoutBackendConfigLoadsAtOnce()
+    [Theory]
+    [InlineData(DeviceType.Desktop)]
+    [InlineData(DeviceType.Handheld)]
+    public void WithoutBackendConfigATransitionLoadsAtOnce(DeviceType device)
     {
+        SystemInfo.deviceType = device;
         loader = Make("Button").AddComponent<LoadSceneOnClick>();
         loader.LoadSceneByIndex(3, true, false);
         Assert.Equal(3, SceneManager.loadedSceneIndex);
