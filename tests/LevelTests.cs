@@ -64,9 +64,7 @@ public class PlayerControllerBaseTests : Scene
         Touch(player, pickUps[1]);
         Host.RunSeconds(3);
         Button share = Program.ShareDialogChild(8).GetComponent<Button>();
-        player.gameObject.SendMessage("OnApplicationFocus", true);
         share.onClick.Invoke();
-        Host.RunFrame();
         share.onClick.Invoke();
         Assert.Single(AndroidJavaObject.calls, c => c.Item2 == "startActivity");
         player.gameObject.SendMessage("OnApplicationFocus", true);
