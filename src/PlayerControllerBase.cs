@@ -230,13 +230,13 @@ public class PlayerControllerBase : MonoBehaviour
         if (SystemInfo.deviceType == DeviceType.Desktop)
         {
             // Get the keyboard input
-            float moveHorizontalMobile = Input.GetAxis("Horizontal");
-            float moveVerticalMobile = Input.GetAxis("Vertical");
+            float moveHorizontal = Input.GetAxis("Horizontal");
+            float moveVertical = Input.GetAxis("Vertical");
 
             if (jump)
             {
                 // Add force acording to PC jump potential
-                movement = new Vector3(moveHorizontalMobile, jumpPotencialOnPC, moveVerticalMobile);
+                movement = new Vector3(moveHorizontal, jumpPotencialOnPC, moveVertical);
                 rb.AddForce(movement * speedOnPC);
 
                 jump = false;
@@ -244,7 +244,7 @@ public class PlayerControllerBase : MonoBehaviour
             else
             {
                 // Add force acording to PC speed
-                movement = new Vector3(moveHorizontalMobile, 0, moveVerticalMobile);
+                movement = new Vector3(moveHorizontal, 0, moveVertical);
                 rb.AddForce(movement * speedOnPC);
             }
 
