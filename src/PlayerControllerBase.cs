@@ -428,7 +428,7 @@ public class PlayerControllerBase : MonoBehaviour
         playJumpSound = false;
         rb.isKinematic = true;
         tittle2.GetComponent<Text>().text = "" + (nextLevel-1);
-        timeToShare.GetComponent<Text>().text = ""+timerText.text;
+        timeToShare.GetComponent<Text>().text = timerText.text;
         shareAppDialogCanvas.SetActive(true);
 
 
@@ -482,7 +482,7 @@ public class PlayerControllerBase : MonoBehaviour
 
     void shareLevelStats()
     {
-        AnalyticsResult analyticsResult = Analytics.CustomEvent("SHARE_LEVEL_STATS");
+        Analytics.CustomEvent("SHARE_LEVEL_STATS");
         // isProcessing blocks repeated taps from opening several share choosers.
         if (!isProcessing)
         {

@@ -77,7 +77,7 @@ public class PlayerControllerTutorial : MonoBehaviour
         loadSceneOnClick = gameObject.AddComponent<LoadSceneOnClick>();
         SetScoreText();
 
-        AnalyticsResult analyticsResult = Analytics.CustomEvent("Level1");
+        Analytics.CustomEvent("Level1");
     }
 
     bool scapePressed;
