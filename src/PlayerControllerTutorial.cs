@@ -352,29 +352,29 @@ public class PlayerControllerTutorial : MonoBehaviour
     //----SOUND EFFECTS ----
     private void playJumpMusic()
     {
-        GameObject soundEfse = GameObject.Find("SoundEffectsAudioSource");
-        SoundEffects soundEffectsScript = soundEfse.GetComponent<SoundEffects>();
+        GameObject soundEffectsAudioSource = GameObject.Find("SoundEffectsAudioSource");
+        SoundEffects soundEffectsScript = soundEffectsAudioSource.GetComponent<SoundEffects>();
         soundEffectsScript.PlayJumpMusic();
     }
 
     private void playPickupObjectMusic()
     {
-        GameObject soundEfse = GameObject.Find("SoundEffectsAudioSource");
-        SoundEffects soundEffectsScript = soundEfse.GetComponent<SoundEffects>();
+        GameObject soundEffectsAudioSource = GameObject.Find("SoundEffectsAudioSource");
+        SoundEffects soundEffectsScript = soundEffectsAudioSource.GetComponent<SoundEffects>();
         soundEffectsScript.PlayPickupObjectMusic();
     }
 
     private void playWinLevelMusic()
     {
-        GameObject soundEfse = GameObject.Find("SoundEffectsAudioSource");
-        SoundEffects soundEffectsScript = soundEfse.GetComponent<SoundEffects>();
+        GameObject soundEffectsAudioSource = GameObject.Find("SoundEffectsAudioSource");
+        SoundEffects soundEffectsScript = soundEffectsAudioSource.GetComponent<SoundEffects>();
         soundEffectsScript.PlayWinLeveltMusic();
     }
 
     private void playLoseLevelMusic()
     {
-        GameObject soundEfse = GameObject.Find("SoundEffectsAudioSource");
-        SoundEffects soundEffectsScript = soundEfse.GetComponent<SoundEffects>();
+        GameObject soundEffectsAudioSource = GameObject.Find("SoundEffectsAudioSource");
+        SoundEffects soundEffectsScript = soundEffectsAudioSource.GetComponent<SoundEffects>();
         soundEffectsScript.PlayLoseLevelMusic();
     }
 
