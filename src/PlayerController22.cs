@@ -54,8 +54,8 @@ public class PlayerController22 : MonoBehaviour {
 
     private GameObject shareAppActiveCanvas;
     private GameObject shareAppDialogCanvas;
-    private GameObject children1;
-    private GameObject tittle2;
+    private GameObject shareDialogPanel;
+    private GameObject levelTitle;
     private GameObject star1ShareDialog;
     private GameObject star2ShareDialog;
     private GameObject star3ShareDialog;
@@ -105,15 +105,15 @@ public class PlayerController22 : MonoBehaviour {
         // Child 0 is the dialog itself. It is shown later through SetActive(true), so the outer
         // canvas must be found while active.
         shareAppDialogCanvas = shareAppActiveCanvas.transform.GetChild(0).gameObject;
-        children1 = shareAppDialogCanvas.transform.GetChild(0).gameObject;
-        tittle2 = children1.transform.GetChild(1).gameObject;
-        star1ShareDialog = children1.transform.GetChild(3).gameObject;
-        star2ShareDialog = children1.transform.GetChild(4).gameObject;
-        star3ShareDialog = children1.transform.GetChild(5).gameObject;
-        timeToShare = children1.transform.GetChild(7).gameObject;
-        shareButton = children1.transform.GetChild(8).gameObject;
+        shareDialogPanel = shareAppDialogCanvas.transform.GetChild(0).gameObject;
+        levelTitle = shareDialogPanel.transform.GetChild(1).gameObject;
+        star1ShareDialog = shareDialogPanel.transform.GetChild(3).gameObject;
+        star2ShareDialog = shareDialogPanel.transform.GetChild(4).gameObject;
+        star3ShareDialog = shareDialogPanel.transform.GetChild(5).gameObject;
+        timeToShare = shareDialogPanel.transform.GetChild(7).gameObject;
+        shareButton = shareDialogPanel.transform.GetChild(8).gameObject;
         shareButton.GetComponent<Button>().onClick.AddListener(shareLevelStats);
-        backButton = children1.transform.GetChild(9).gameObject;
+        backButton = shareDialogPanel.transform.GetChild(9).gameObject;
         backButton.GetComponent<Button>().onClick.AddListener(backToSelectLevelMenu);
     }
 
@@ -360,7 +360,7 @@ public class PlayerController22 : MonoBehaviour {
     {
         // Freezes the ball while the dialog is open.
         rb.isKinematic = true;
-        tittle2.GetComponent<Text>().text = (nextLevel - 1).ToString();
+        levelTitle.GetComponent<Text>().text = (nextLevel - 1).ToString();
         timeToShare.GetComponent<Text>().text = timerText.text;
         shareAppDialogCanvas.SetActive(true);
         Invoke("activateStar1AfterTime", 0.5f);

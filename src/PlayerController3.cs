@@ -57,8 +57,8 @@ public class PlayerController3 : MonoBehaviour
 
     private GameObject shareAppActiveCanvas;
     private GameObject shareAppDialogCanvas;
-    private GameObject children1;
-    private GameObject tittle2;
+    private GameObject shareDialogPanel;
+    private GameObject levelTitle;
     private GameObject star1ShareDialog;
     private GameObject star2ShareDialog;
     private GameObject star3ShareDialog;
@@ -111,15 +111,15 @@ public class PlayerController3 : MonoBehaviour
         // Dialog children are found by fixed index. Reordering them under the dialog canvas
         // changes which object each field holds.
         shareAppDialogCanvas = shareAppActiveCanvas.transform.GetChild(0).gameObject;
-        children1 = shareAppDialogCanvas.transform.GetChild(0).gameObject;
-        tittle2 = children1.transform.GetChild(1).gameObject;
-        star1ShareDialog = children1.transform.GetChild(3).gameObject;
-        star2ShareDialog = children1.transform.GetChild(4).gameObject;
-        star3ShareDialog = children1.transform.GetChild(5).gameObject;
-        timeToShare = children1.transform.GetChild(7).gameObject;
-        shareButton = children1.transform.GetChild(8).gameObject;
+        shareDialogPanel = shareAppDialogCanvas.transform.GetChild(0).gameObject;
+        levelTitle = shareDialogPanel.transform.GetChild(1).gameObject;
+        star1ShareDialog = shareDialogPanel.transform.GetChild(3).gameObject;
+        star2ShareDialog = shareDialogPanel.transform.GetChild(4).gameObject;
+        star3ShareDialog = shareDialogPanel.transform.GetChild(5).gameObject;
+        timeToShare = shareDialogPanel.transform.GetChild(7).gameObject;
+        shareButton = shareDialogPanel.transform.GetChild(8).gameObject;
         shareButton.GetComponent<Button>().onClick.AddListener(shareLevelStats);
-        backButton = children1.transform.GetChild(9).gameObject;
+        backButton = shareDialogPanel.transform.GetChild(9).gameObject;
         backButton.GetComponent<Button>().onClick.AddListener(backToSelectLevelMenu);
 
     }
@@ -386,7 +386,7 @@ public class PlayerController3 : MonoBehaviour
         // Silences jump sounds, since touches on the dialog still pass the jump check.
         jumpSound = false;
         rb.isKinematic = true;
-        tittle2.GetComponent<Text>().text = (nextLevel - 1).ToString();
+        levelTitle.GetComponent<Text>().text = (nextLevel - 1).ToString();
         timeToShare.GetComponent<Text>().text = timerText.text;
         shareAppDialogCanvas.SetActive(true);
         Invoke("activateStar1AfterTime", 0.5f);

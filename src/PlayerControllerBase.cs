@@ -75,8 +75,8 @@ public class PlayerControllerBase : MonoBehaviour
 
     GameObject shareAppActiveCanvas;
     GameObject shareAppDialogCanvas;
-    GameObject children1;
-    GameObject tittle2;
+    GameObject shareDialogPanel;
+    GameObject levelTitle;
     GameObject star1ShareDialog;
     GameObject star2ShareDialog;
     GameObject star3ShareDialog;
@@ -144,17 +144,17 @@ public class PlayerControllerBase : MonoBehaviour
         // hierarchy breaks these lookups.
         shareAppDialogCanvas = shareAppActiveCanvas.transform.GetChild(0).gameObject;
 
-        children1 = shareAppDialogCanvas.transform.GetChild(0).gameObject;
-        tittle2 = children1.transform.GetChild(1).gameObject;
+        shareDialogPanel = shareAppDialogCanvas.transform.GetChild(0).gameObject;
+        levelTitle = shareDialogPanel.transform.GetChild(1).gameObject;
 
-        star1ShareDialog = children1.transform.GetChild(3).gameObject;
-        star2ShareDialog = children1.transform.GetChild(4).gameObject;
-        star3ShareDialog = children1.transform.GetChild(5).gameObject;
-        timeToShare = children1.transform.GetChild(7).gameObject;
+        star1ShareDialog = shareDialogPanel.transform.GetChild(3).gameObject;
+        star2ShareDialog = shareDialogPanel.transform.GetChild(4).gameObject;
+        star3ShareDialog = shareDialogPanel.transform.GetChild(5).gameObject;
+        timeToShare = shareDialogPanel.transform.GetChild(7).gameObject;
 
-        shareButton = children1.transform.GetChild(8).gameObject;
+        shareButton = shareDialogPanel.transform.GetChild(8).gameObject;
         shareButton.GetComponent<Button>().onClick.AddListener(shareLevelStats);
-        backButton = children1.transform.GetChild(9).gameObject;
+        backButton = shareDialogPanel.transform.GetChild(9).gameObject;
         backButton.GetComponent<Button>().onClick.AddListener(backToSelectLevelMenu);
     }
 
@@ -427,7 +427,7 @@ public class PlayerControllerBase : MonoBehaviour
     {
         playJumpSound = false;
         rb.isKinematic = true;
-        tittle2.GetComponent<Text>().text = "" + (nextLevel-1);
+        levelTitle.GetComponent<Text>().text = "" + (nextLevel-1);
         timeToShare.GetComponent<Text>().text = timerText.text;
         shareAppDialogCanvas.SetActive(true);
 
