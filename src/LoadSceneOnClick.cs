@@ -5,7 +5,7 @@ public class LoadSceneOnClick : MonoBehaviour
 {
 	private Canvas RateAppDialogCanvas;
     GameObject parent;
-	GameObject children;
+	GameObject rateAppDialog;
 
     private GamePreferences gamePrefScript;
 
@@ -56,8 +56,8 @@ public class LoadSceneOnClick : MonoBehaviour
                     // GameObject.Find only finds active objects. The canvas must stay active with
                     // the dialog as its first child.
                     parent = GameObject.Find("Rate App Dialog Active Canvas");
-                    children = parent.transform.GetChild(0).gameObject;
-					children.SetActive(true);
+                    rateAppDialog = parent.transform.GetChild(0).gameObject;
+					rateAppDialog.SetActive(true);
                     // RateAppDialog holds nextSceneIndex, so no scene is loaded here.
                     return;
                 }
@@ -81,8 +81,8 @@ public class LoadSceneOnClick : MonoBehaviour
                 Config.listShowRateDialog = 0;
                 RateAppDialog.nextSceneIndex = sceneIndex;
                 parent = GameObject.Find("Rate App Dialog Active Canvas");
-                children = parent.transform.GetChild(0).gameObject;
-				children.SetActive(true);
+                rateAppDialog = parent.transform.GetChild(0).gameObject;
+				rateAppDialog.SetActive(true);
             }
             else
             {
